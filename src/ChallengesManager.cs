@@ -165,6 +165,7 @@ public class ChallengesManager : MonoBehaviour
         notif = Instantiate(notifPrefab, notifPosition, Quaternion.identity);
         notif.transform.SetParent(notifFolder, false);
         notif.transform.Find("Text").gameObject.GetComponent<Text>().text = txt;
+        Destroy(notif, notifTime);
     }
 
     // [added for challenge integration]

@@ -190,6 +190,7 @@ public class InputController : MonoBehaviour
                 _newDate = DateTime.UtcNow; //Time of the first touch
                 _isOk = true;
                 _isBigVinyl = false;
+                _isVinylHold = true;
             }
 
             if (_isOk && touchPosition.y < _borderPlaygroundY)
@@ -243,6 +244,7 @@ public class InputController : MonoBehaviour
                     _pos = Camera.main.ScreenToWorldPoint(firstPressPos);
                     _pos.z = 0;
                     _isOk = false;
+                    _isVinylHold = false;
                     StopCoroutine("vinylAnimZoom");
                     // swipe available
                     if (vinylInstance)
@@ -264,6 +266,7 @@ public class InputController : MonoBehaviour
                 if (vinylInstance != null)
                 {
                     vinylInstance.GetComponent<VinylController>().isFree = true;
+                    _isVinylHold = false;
                     //Remove the charge animations
                     Destroy(chargeVariable);
                     Destroy(particlesVariable);
