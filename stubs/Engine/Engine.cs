@@ -344,7 +344,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = f.IsPublic || t.Assembly == typeof(Object).Assembly || f.IsDefined(typeof(SerializeField));
-                    if (serialized && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly)
+                    if (serialized && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                         f.SetValue(to, Remap(f.GetValue(from), map));
                 }
         }
