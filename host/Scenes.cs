@@ -119,7 +119,7 @@ public static class Scenes
         var adButton = Btn("Ad_Btn", challengesPanel, challenges.OnAdClick);
         Label("Reward", adButton.gameObject, "20");
         var adTimer = Label("Ad_Timer_Txt", adButton.gameObject, "Watch Ads");
-        var fbGift = Btn("FbGift_Btn", challengesPanel, () => challenges.AddFbLoginCoins(100)).gameObject;
+        var fbGift = Btn("FbGift_Btn", challengesPanel, () => challenges.AddFbLoginCoins(100), store.RefreshItemsLocal).gameObject;
         Btn("Cheat1_Btn", challengesPanel, () => challenges.CheatMode(1));
         Btn("Cheat2_Btn", challengesPanel, () => challenges.CheatMode(2));
         var badge = Img("Challenge_Badge", challengesPanel).gameObject;
@@ -166,7 +166,8 @@ public static class Scenes
         shopController.rtVinyls = (RectTransform)Ui("Vinyls_List", shop).transform;
         shopController.rtMusics = (RectTransform)Ui("Musics_List", shop).transform;
         shopScroll.content = shopController.rtCoins;
-        store.coinsTxt = iap.txtCoinsAmount = Label("Shop_Coins_Txt", coinsList, "0");
+        // One coin counter, above the menu and the shop, for the Player, the store and the purchases.
+        store.coinsTxt = iap.txtCoinsAmount = player.coinsTxt;
         string[] packIds = { "fistful_coins", "pouch_coins", "bucket_coins", "chest_coins", "wagon_coins" };
         string[] packNames = { "FISTFUL OF COINS", "POUCH OF COINS", "BUCKET OF COINS", "CHEST OF COINS", "WAGON OF COINS" };
         string[] packAmounts = { "100", "250", "600", "1500", "4000" };

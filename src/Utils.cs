@@ -10,10 +10,10 @@ public static class Utils
     public static Vector3[] positionsCreepsPackage =
     {
         new Vector3(0f, 0f, 0f),
-        new Vector3(-0.7f, 0.6f, 0f),
-        new Vector3(0.7f, 0.6f, 0f),
-        new Vector3(-0.35f, 1.2f, 0f),
-        new Vector3(0.35f, 1.2f, 0f)
+        new Vector3(-0.8f, 0.5f, 0f),
+        new Vector3(0.8f, 0.9f, 0f),
+        new Vector3(-0.4f, 1.4f, 0f),
+        new Vector3(0.4f, 1.8f, 0f)
     };
 
     // Fisher-Yates, in place.

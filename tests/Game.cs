@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
@@ -100,12 +102,95 @@ public abstract class Game : IDisposable
         Engine.Touch(TouchPhase.Ended, new Vector2(x1, y1));
     }
 
-    /// <summary>Swipes straight up under the target once it is in view, then lets the vinyl fly.</summary>
-    protected static void Throw(GameObject target, float seconds = 0.8f)
+    /// <summary>Swipes straight up under the target once it is in view (holding past the charge
+    /// time if charged), then lets the vinyl fly.</summary>
+    protected static void Throw(GameObject target, bool charged = false, float seconds = 0.8f)
     {
         Assert.True(Until(() => target.transform.position.y < 4.3f));
-        float x = Pixel(target.transform.position).x;
-        Swipe(x, 300, x, 1500);
+        var from = new Vector2(Pixel(target.transform.position).x, 300);
+        Engine.Touch(TouchPhase.Began, from);
+        if (charged)
+        {
+            Thread.Sleep(Manager.timeToChargeVinylInMilliSecond + 100);   // the charge runs on the wall clock
+            Engine.Step();
+        }
+        Engine.Touch(TouchPhase.Moved, new Vector2(from.x, 1500));
+        Engine.Touch(TouchPhase.Ended, new Vector2(from.x, 1500));
         Run(seconds);
+    }
+
+    protected static void Tap(GameObject target)
+    {
+        var at = Pixel(target.transform.position);
+        Engine.Touch(TouchPhase.Began, at);
+        Engine.Touch(TouchPhase.Ended, at);
+    }
+
+    protected static GameObject Lowest() => Creeps().OrderBy(c => c.transform.position.y).First();
+
+    /// <summary>A killed creep drops a power-up on a coin toss; here one of the kind drops where a
+    /// creep would have died.</summary>
+    protected static GameObject Drop(string kind)
+    {
+        var generator = Get<PowerUpGenerator>("Playground");
+        generator.probabilityNuke = kind == "Bomb" ? 100 : 0;
+        generator.probabilityFreeze = kind == "Freeze" ? 100 : 0;
+        generator.probabilityLife = kind == "Life" ? 100 : 0;
+        generator.CreatePowerUp(new Vector3(0, 1, 0));
+        Frames(1);
+        return Engine.SceneObjects().Last(g => g.name == kind);
+    }
+
+    /// <summary>Wave 1 holds one computer creep only (life 5, worth 3, slow): no USB creeps yet,
+    /// computers from wave 1.</summary>
+    protected static void LoneComputer()
+    {
+        Manager.nbOfUstAtLevelOne = -1;
+        Manager.firstLevelPC = 1;
+    }
+
+    /// <summary>Every wave a boss wave, and no creeps in wave 1: the boss comes alone.</summary>
+    protected static void BossAlone()
+    {
+        Manager.nbOfUstAtLevelOne = -1;
+        Get<BossController>("Game Manager").waveBetweenBoss = 1;
+    }
+
+    /// <summary>Runs the frames, noting each pack as it drops: its creeps' name and count.</summary>
+    protected static List<(string name, int size)> Packs(float seconds)
+    {
+        var seen = new HashSet<GameObject>();
+        var packs = new List<(string, int)>();
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            Engine.Step();
+            packs.AddRange(Creeps().Where(seen.Add).GroupBy(c => c.name).Select(g => (g.Key, g.Count())));
+        }
+        return packs;
+    }
+
+    /// <summary>F or E for each of the five hearts.</summary>
+    protected static string Hearts() => string.Concat(Player.hearts.Select(h => h.sprite == Player.fullHeart ? 'F' : 'E'));
+
+    protected static GameObject Item(int i) => Find("Challenges_Content").transform.GetChild(i).gameObject;
+    static IEnumerable<GameObject> Items() => Enumerable.Range(0, Find("Challenges_Content").transform.childCount).Select(Item);
+    protected static string[] Challenges() => Items().Select(i => i.transform.GetChild(1).GetComponent<Text>().text).ToArray();
+    protected static string[] Progress() => Items().Select(i => i.transform.Find("ProgressBar").GetChild(1).GetComponent<Text>().text).ToArray();
+
+    protected static float Volume()
+    {
+        Resources.Load<AudioMixer>("Audio/MainMixer").GetFloat("Volume", out float volume);
+        return volume;
+    }
+
+    protected static string Html(Color c) => "#" + string.Concat(new[] { c.r, c.g, c.b }.Select(v => ((int)Mathf.Round(v * 255)).ToString("X2")));
+
+    /// <summary>Quits and starts the game again on this device: same save, fresh engine.</summary>
+    protected static void Restart()
+    {
+        Assert.Empty(Engine.Errors);
+        Engine.Reset();
+        Scenes.Register();
+        Open();
     }
 }
