@@ -22,7 +22,7 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -144,7 +144,6 @@ namespace UnityEngine
     {
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
     }
 
     public class Renderer : Component
@@ -341,7 +340,6 @@ namespace UnityEngine
             File.WriteAllLines(File_, Values.Select(p => p.Key + "\t" + p.Value));
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) =>
             Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defaultValue;

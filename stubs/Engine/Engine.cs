@@ -124,16 +124,17 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
-            var behaviours = Live().ToList();
+            var objects = SceneObjects().Where(g => g.activeInHierarchy).ToList();
+            var behaviours = objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken).ToList();
             foreach (var b in behaviours.Where(b => !b.started && b.enabled && b.gameObject.activeInHierarchy))
             {
                 b.started = true;
                 Call(b, "Start");
             }
-            Triggers();
+            Triggers(objects);
             foreach (var b in behaviours.Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy))
                 Call(b, "Update");
-            foreach (var c in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList())
+            foreach (var c in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList())
                 if (!(c is Behaviour b) || b.enabled) c.Tick(Time.deltaTime);
             foreach (var i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
             {
@@ -145,8 +146,7 @@ namespace UnityEngine
                 if (c.done || c.frame == frame) continue;
                 if (!c.owner || !c.owner.gameObject.activeInHierarchy) { c.done = true; continue; }
                 bool ready = c.waiting is WaitForSeconds ? Time.time >= c.resumeAt - 1e-5f
-                    : c.waiting is WaitWhile w ? !w.predicate()
-                    : c.waiting is Coroutine inner ? inner.done : true;
+                    : c.waiting is WaitWhile w ? !w.predicate() : true;
                 if (ready) Advance(c);
             }
             coroutines.RemoveAll(c => c.done);
@@ -163,12 +163,9 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Live() =>
-            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken);
-
-        static void Triggers()
+        static void Triggers(List<GameObject> objects)
         {
-            var colliders = SceneObjects().Where(g => g.activeInHierarchy)
+            var colliders = objects.Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
