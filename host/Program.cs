@@ -89,16 +89,29 @@ public static class Commands
         Engine.Step();
     }
 
-    /// <summary>Every active Text of the scene, as "object name: text", on one line each.</summary>
+    /// <summary>Every active Text of the scene, as "object name: text", on one line each; then
+    /// every active creep, power-up and laser, as "name at X Y" (screen pixels), and the hearts
+    /// left.</summary>
     static void Show()
     {
-        foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy))
+        var active = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+        foreach (var go in active)
         {
             var text = go.GetComponent<Text>();
             if (text != null && text.enabled)
             {
                 Print(go.name + ": " + (text.text ?? "").Replace("\r", "").Replace('\n', ' '));
             }
+        }
+        foreach (var go in active.Where(g => g.tag == "Creep" || g.tag == "PowerUp" || g.tag == "Lazer"))
+        {
+            var at = Camera.main.WorldToScreenPoint(go.transform.position);
+            Print(go.name + " at " + Math.Round(at.x) + " " + Math.Round(at.y));
+        }
+        var player = active.Select(g => g.GetComponent<Player>()).FirstOrDefault(p => p != null);
+        if (player != null)
+        {
+            Print("hearts: " + player.hearts.Count(h => h.gameObject.activeInHierarchy && h.sprite == player.fullHeart));
         }
     }
 

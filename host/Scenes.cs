@@ -369,12 +369,14 @@ public static class Scenes
     static GameObject Boss(string name, GameObject lazer)
     {
         var root = Obj("Boss_" + name, null, "Boss");
-        var part = Ui(name + "_Creep", root, "Creep");
+        // Named as WaveManager.AddScoreCreep scores a boss; PathFindingCreep.name names the boss.
+        var part = Ui("Boss_Creep_1(Clone)", root, "Creep");
         ((RectTransform)part.transform).sizeDelta = new Vector2(1.5f, 1.5f);
         var animator = part.AddComponent<Animator>();
         animator.AddBool("attack", "boss_attack");
         animator.AddBool("attack2", "boss_attack2");
         animator.AddBool("hit", "boss_hit");
+        animator.AddExit("boss_hit", "boss_attack");
         part.AddComponent<SpriteRenderer>().sprite = Spr("Boss/" + name.ToLowerInvariant());
         Box(part, 1.5f, 1.5f);
         part.AddComponent<AudioSource>();

@@ -100,10 +100,10 @@ public class ComboController : MonoBehaviour {
 
             comboUI.text = comboTxt+": " + value;
             addScoreText_Anim.GetComponent<Text>().text = "+" + (scoreValue);
-            currentCombo = 0;
 			isShowing += 1;
 			time = 0;
 		}
+		currentCombo = 0;
 	}
 
     void showComboTxt()

@@ -126,6 +126,9 @@ public abstract class Game : IDisposable
         Engine.Touch(TouchPhase.Ended, at);
     }
 
+    /// <summary>The lasers in flight, lowest first.</summary>
+    protected static List<GameObject> Lasers() => Engine.SceneObjects().Where(g => g.name == "Lazer(Clone)").OrderBy(g => g.transform.position.y).ToList();
+
     protected static GameObject Lowest() => Creeps().OrderBy(c => c.transform.position.y).First();
 
     /// <summary>A killed creep drops a power-up on a coin toss; here one of the kind drops where a

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using EasyMobile;
 using UnityEngine;
@@ -86,12 +87,31 @@ public class Jobs : Game
     }
 
     [Fact]
+    public void ShowListsEachCreepAtItsPixelAndTheHeartsLeft()
+    {
+        Play();
+        Assert.True(Until(() => Creeps().Any()));
+        var creep = Lowest();
+        var at = Pixel(creep.transform.position);
+        Commands.Run("show");
+        Assert.Contains($"Mp3_Creep at {Mathf.Round(at.x)} {Mathf.Round(at.y)}", log);
+        Assert.Equal("hearts: 3", log.Last());
+        Assert.True(Until(() => Player.myHealth < 3));
+        Commands.Run("show");
+        Assert.Equal("hearts: 2", log.Last());
+    }
+
+    [Fact]
     public void HitsInARowThenTheTimeoutAddTheComboBonusAndShowIt()
     {
         LoneComputer();
         Play();
         Assert.True(Until(() => Creeps().Count == 1));
         var creep = Creeps().Single();
+        Throw(creep);
+        Run(1);
+        Assert.Equal("", Text("Combo_Txt"));
+        Assert.Equal("0", Text("Score_txt"));
         for (int i = 0; i < 3; i++) Throw(creep);
         Assert.Equal("", Text("Combo_Txt"));
         Run(1.5f);
@@ -110,8 +130,11 @@ public class Jobs : Game
         var boss = Creeps().Single();
         Assert.Equal("Boss", boss.transform.parent.tag);
         string name = boss.GetComponent<PathFindingCreep>().name;
-        // It sidesteps, so some vinyls miss: throw until it is down.
-        for (int i = 0; i < 30 && boss.GetComponent<Collider2D>().enabled; i++) Throw(boss);
+        Get<ComboController>("Score_Panel").comboTimeOut = 1000;
+        // It sidesteps, so some vinyls miss: throw until it is down, breaking its lasers first.
+        for (int i = 0; i < 100 && boss.GetComponent<Collider2D>().enabled; i++) Throw(Lasers().FirstOrDefault() ?? boss, seconds: 0.3f);
+        // 10 for the boss, counted once as a boss kill and once as a creep kill.
+        Assert.Equal("20", Text("Score_txt"));
         Assert.True(Until(() => Shown("Wave_Txt") && Text("Wave_Txt") == "WAVE 2", 5));
         Assert.Equal(1, Saved("nbBossKills"));
         var achievement = new[] { "Smartphone", "Hifi", "Dancer", "Guetta" }.ToList().IndexOf(name);
@@ -119,21 +142,32 @@ public class Jobs : Game
     }
 
     [Fact]
-    public void BossLasersCostAHeartAtThePlayerAndBreakOnAVinyl()
+    public void BossLasersGoOnAfterAHitCostAHeartAtThePlayerAndBreakOnAVinyl()
     {
         BossAlone();
         Play();
-        Assert.True(Until(() => Find("Lazer(Clone)") != null));
-        var first = Find("Lazer(Clone)");
+        Assert.True(Until(() => Creeps().Count == 1));
+        var boss = Creeps().Single().GetComponent<PathFindingCreep>();
+        var bar = boss.transform.Find("HealthBar").gameObject;   // shown from the first hit on
+        for (int i = 0; i < 10 && !bar.activeSelf; i++) Throw(boss.gameObject);
+        Assert.True(bar.activeSelf);
+        // An attack begun before the hit still fires: break what is left, then only new attacks fire.
+        Run(boss.attackWaitTime / boss.GetComponent<Animator>().speed);
+        var old = Lasers();
+        foreach (var laser in old) Throw(laser, seconds: 0);
+        Assert.True(Until(() => Lasers().Except(old).Any(), 5));
+        var first = Lasers().Except(old).First();
+        int health = Player.myHealth;
         Assert.True(Until(() => !first, 5));
-        Assert.Equal(2, Player.myHealth);
-        Assert.True(Until(() => Find("Lazer(Clone)") != null));
-        var second = Find("Lazer(Clone)");
+        Assert.Equal(health - 1, Player.myHealth);
+        Assert.True(Until(() => Lasers().Any()));
+        var second = Lasers().First();
+        health = Player.myHealth;
         Throw(second, seconds: 0);
         Assert.True(Until(() => !second, 0.5f));
         Assert.NotNull(Find("LazerDestroyedParticles(Clone)"));
         Assert.Null(Find("vinyl(Clone)"));
-        Assert.Equal(2, Player.myHealth);
+        Assert.Equal(health, Player.myHealth);
     }
 
     [Fact]

@@ -48,6 +48,13 @@ namespace UnityEngine
             var c = transform.position;
             return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z + p.z);
         }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float unit = 2f * orthographicSize / Screen.height;
+            var c = transform.position;
+            return new Vector3(Screen.width / 2f + (p.x - c.x) / unit, Screen.height / 2f + (p.y - c.y) / unit, p.z - c.z);
+        }
     }
 
     public class Collider2D : Behaviour
@@ -103,6 +110,7 @@ namespace UnityEngine
         public float stateLength = 1f;
         List<string> bools = new List<string>();
         List<string> states = new List<string>();
+        string exitState, exitTo;
         [NonSerialized] Dictionary<string, bool> values = new Dictionary<string, bool>();
         [NonSerialized] string state = "idle";
         [NonSerialized] float stateTime;
@@ -113,6 +121,13 @@ namespace UnityEngine
             bools.Add(name);
             states.Add(stateName);
         }
+        /// <summary>The one transition on exit time: once stateName has played to its end, the
+        /// animator goes on into nextState whatever the bools say.</summary>
+        public void AddExit(string stateName, string nextState)
+        {
+            exitState = stateName;
+            exitTo = nextState;
+        }
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => values.TryGetValue(name, out var v) && v;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
@@ -121,7 +136,8 @@ namespace UnityEngine
         internal override void Tick(float deltaTime)
         {
             var next = "idle";
-            for (int i = bools.Count - 1; i >= 0; i--)
+            if (state == exitState) next = stateTime < stateLength ? state : exitTo;
+            else for (int i = bools.Count - 1; i >= 0; i--)
                 if (states[i] != null && GetBool(bools[i])) next = states[i];
             if (next != state) { state = next; stateTime = 0; }
             else stateTime += deltaTime * speed;
