@@ -165,7 +165,7 @@ public class Player : MonoBehaviour {
 	/// Appelle la méthode AddDamage de la classe Player pour appliquer des dommage au Joueur. 
 	/// </summary>
 	public int AddDamage (int damage) {
-		if (!isPaused) {
+		if (!isPaused && (damage < 0 || myHealth > 0)) {
 			gameManager.TriggerSound(playerHitSound, 0f);
 			myHealth -= damage;
 			// With health at 3 and damage 1, health becomes 2 and hearts[2] is emptied, so the
@@ -186,8 +186,7 @@ public class Player : MonoBehaviour {
 				// Caps healing at 5; the heart for a sixth point is never animated.
 				myHealth = 5;
 			}
-			// At 0 this empties hearts[0]; damage that takes health below 0 would index the array
-			// with a negative value.
+			// At 0 this empties hearts[0]; damage that comes after that is not taken.
 			if (myHealth <= 0) {
 				hearts[myHealth].sprite = emptyHeart;			
 				PlayerPrefsElite.SetInt("TotalGame", PlayerPrefsElite.GetInt("TotalGame") + 1);

@@ -43,6 +43,19 @@ public class Rules : Game
     }
 
     [Fact]
+    public void TwoHitsInOneFrameAtTheLastHeartEndTheGameOnce()
+    {
+        Play();
+        Assert.True(Until(() => Creeps().Count >= 2));
+        int games = Saved("TotalGame");
+        Player.myHealth = 1;
+        foreach (var creep in Creeps().Take(2)) creep.transform.position = new Vector3(0, -20, 0);
+        Frames(1);
+        Assert.Equal(0, Player.myHealth);
+        Assert.Equal(games + 1, Saved("TotalGame"));
+    }
+
+    [Fact]
     public void CoinsBoughtInTheShopAreShownAndKeptThroughTheEndOfARound()
     {
         UnityPurchasing.PaymentsAccepted = true;
