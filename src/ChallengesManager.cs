@@ -75,16 +75,19 @@ public class ChallengesManager : MonoBehaviour
         _nbBossKills = PlayerPrefsElite.GetInt("nbBossKills");
         _nbCreepKills = PlayerPrefsElite.GetInt("nbCreepKills");
         _scoreOneGame = PlayerPrefsElite.GetInt("scoreOneGame");
+        bool firstDoneAtLoad = challengeList.FindLast(c => c.AssignedTo == FIRST_CHALLENGE_POS)?.IsDone == true;
+        bool secondDoneAtLoad = challengeList.FindLast(c => c.AssignedTo == SECOND_CHALLENGE_POS)?.IsDone == true;
         GetCurrentChallenge(FIRST_CHALLENGE_POS, ref currentChallenges[0], ref challengesData[0]);
         GetCurrentChallenge(SECOND_CHALLENGE_POS, ref currentChallenges[1], ref challengesData[1]);
 
         // Challenges that were already done at load never reach ChangeChallengeToComplete, which
-        // adds the click listener, so the listener is added here instead.
-        if (challengesData[0] != null && challengesData[0].IsDone)
+        // adds the click listener, so the listener is added here instead. One that the refresh
+        // above finishes has had its listener added there.
+        if (challengesData[0] != null && firstDoneAtLoad)
         {
             currentChallenges[0].GetComponent<Button>().onClick.AddListener(() => ClicButtonChallenge(currentChallenges[0], challengesData[0]));
         }
-        if (challengesData[1] != null && challengesData[1].IsDone)
+        if (challengesData[1] != null && secondDoneAtLoad)
         {
             currentChallenges[1].GetComponent<Button>().onClick.AddListener(() => ClicButtonChallenge(currentChallenges[1], challengesData[1]));
         }
@@ -258,8 +261,10 @@ public class ChallengesManager : MonoBehaviour
             }
         }
         // The badge is hidden only when neither slot holds a completed challenge waiting to be
-        // claimed.
-        if (!challengesData[0].IsDone && !challengesData[1].IsDone)
+        // claimed. A slot never filled, or left with the claimed one when none was left to take,
+        // holds none.
+        if ((challengesData[0] == null || !challengesData[0].IsDone || challengesData[0].AssignedTo == 0)
+            && (challengesData[1] == null || !challengesData[1].IsDone || challengesData[1].AssignedTo == 0))
         {
             notifChallenge.SetActive(false);
         }

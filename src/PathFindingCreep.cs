@@ -117,8 +117,8 @@ public class PathFindingCreep : MonoBehaviour
 
 	private void Start()
 	{
-		// Copied before the switch below rewrites life for known creep names, so those creeps keep
-		// the inspector value as current health while the health bar divides by the new maximum.
+		// Copied here for bosses, which return before the switch below; the other creeps copy it
+		// again once the switch has set their type's life.
 		myLife = life;
 		comboController = GameObject.Find("Score_Panel").GetComponent<ComboController>();
 		if ((bool)base.GetComponent<Animator>())
@@ -188,6 +188,7 @@ public class PathFindingCreep : MonoBehaviour
 			_depthSprite = Resources.Load<Material>("Materials/ComputerDeathMat");
 			break;
 		}
+		myLife = life;
 	}
 
 	private void Update()
@@ -201,11 +202,11 @@ public class PathFindingCreep : MonoBehaviour
 				shootEffect = 0;
 				GetComponent<Collider2D>().enabled = false;
 				// Destroy takes effect at the end of the frame, so the rest of Update still runs
-				// this frame and the death particles can still be parented here.
+				// this frame. The death particles are left where the creep was, not parented to it.
 				Object.Destroy(base.gameObject);
 				_isRunning = false;
 				player.AddDamage(myDammage);
-				GameObject gameObject = Object.Instantiate(_depthPS, base.transform) as GameObject;
+				GameObject gameObject = Object.Instantiate(_depthPS, base.transform.position, Quaternion.identity) as GameObject;
 				ParticleSystemRenderer particleSystemRenderer = gameObject.GetComponent<ParticleSystem>().GetComponent<Renderer>() as ParticleSystemRenderer;
 				particleSystemRenderer.renderMode = ParticleSystemRenderMode.Mesh;
 				particleSystemRenderer.material = _depthSprite;

@@ -179,7 +179,7 @@ public class WaveManager : MonoBehaviour
             while (creep_ipod_count_current_wave > 0)
             {
                 int generatedCreepCount = UnityEngine.Random.Range(NB_MIN_PER_PACK, NB_MAX_PER_PACK);
-                if ((creep_ipod_count_current_wave / generatedCreepCount) > 1)
+                if ((creep_ipod_count_current_wave / generatedCreepCount) >= 1)
                 {
                     CreepPackage cp = new CreepPackage(generatedCreepCount, 2);
                     creepsPackageList.Add(cp);
@@ -199,7 +199,7 @@ public class WaveManager : MonoBehaviour
             while (creep_pc_count_current_wave > 0)
             {
                 int generatedCreepCount = UnityEngine.Random.Range(NB_MIN_PER_PACK, NB_MAX_PER_PACK);
-                if ((creep_pc_count_current_wave / generatedCreepCount) > 1)
+                if ((creep_pc_count_current_wave / generatedCreepCount) >= 1)
                 {
                     CreepPackage cp = new CreepPackage(generatedCreepCount, 3);
                     creepsPackageList.Add(cp);
@@ -264,8 +264,8 @@ public class WaveManager : MonoBehaviour
                 CreateCreep(element.type - 1, origineWavePos);
             }
             // The gap grows with pack size: 0.6 + 0.2 * 5 = 1.6 s after a five-creep pack at the
-            // default interval.
-            yield return new WaitForSeconds((timeIntervalCreep + (0.2f * element.count)));
+            // default interval and time per creep.
+            yield return new WaitForSeconds((timeIntervalCreep + (additionalTimeByCreepPackageCount * element.count)));
         }
     }
 

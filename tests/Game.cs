@@ -103,7 +103,7 @@ public abstract class Game : IDisposable
     }
 
     /// <summary>Swipes straight up under the target once it is in view (holding past the charge
-    /// time if charged), then lets the vinyl fly.</summary>
+    /// time if charged, while the vinyl must grow), then lets the vinyl fly.</summary>
     protected static void Throw(GameObject target, bool charged = false, float seconds = 0.8f)
     {
         Assert.True(Until(() => target.transform.position.y < 4.3f));
@@ -112,7 +112,8 @@ public abstract class Game : IDisposable
         if (charged)
         {
             Thread.Sleep(Manager.timeToChargeVinylInMilliSecond + 100);   // the charge runs on the wall clock
-            Engine.Step();
+            Frames(5);
+            Assert.True(Engine.SceneObjects().Last(g => g.name == "vinyl(Clone)").transform.localScale.x > 1);
         }
         Engine.Touch(TouchPhase.Moved, new Vector2(from.x, 1500));
         Engine.Touch(TouchPhase.Ended, new Vector2(from.x, 1500));

@@ -60,6 +60,7 @@ public class Jobs : Game
     public void SwipeThrowsVinylsThatKillACreepAfterItsLifeAndAChargedOneHitsHarder()
     {
         LoneComputer();
+        Resources.Load<GameObject>("Prefabs/Creeps/Computer_Creep").GetComponent<PathFindingCreep>().life = 1;   // the type sets 5
         Play();
         Assert.True(Until(() => Creeps().Count == 1));
         var creep = Creeps("Computer_Creep").Single();

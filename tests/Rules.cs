@@ -98,7 +98,7 @@ public class Rules : Game
     }
 
     [Fact]
-    public void ChallengeFinishedInAnEarlierSessionCanStillBeClaimed()
+    public void ChallengeFinishedOrReachedInAnEarlierSessionIsClaimedOnce()
     {
         Assert.True(Click("Cheat2_Btn"));
         Restart();
@@ -109,5 +109,11 @@ public class Rules : Game
         Assert.Equal(20, Saved("Coins"));
         Assert.Equal(new[] { "Kill 10 creeps", "Score 50 in one game" }, Challenges());
         Assert.False(Shown("Challenge_Badge"));
+        PlayerPrefsElite.SetInt("nbCreepKills", 10);   // ten kills in a round that was left midway
+        Restart();
+        Assert.True(Engine.Click(Item(0)));
+        Frames(1);
+        Assert.Equal(40, Saved("Coins"));
+        Assert.Equal(new[] { "Score 50 in one game", "Kill a boss" }, Challenges());
     }
 }
